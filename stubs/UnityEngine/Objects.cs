@@ -111,7 +111,7 @@ namespace UnityEngine
         internal Component Clone() => (Component)MemberwiseClone();
     }
 
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 position;
