@@ -141,9 +141,10 @@ public static class Program
             return;
         foreach (Transform child in Level.instance.transform)
         {
+            int numPlayer = 1;
             if (child.GetComponent<Canvas>() != null)
                 foreach (Transform bar in child)
-                    Console.WriteLine("   life bar: " + bar.GetComponent<Image>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                    Console.WriteLine("   life bar of player " + numPlayer++ + ": " + bar.GetComponent<Image>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             Ennemi2 creature = child.GetComponent<Ennemi2>();
             if (creature != null && child.position.y > 0)
             {
