@@ -20,9 +20,9 @@ public class Stats : MonoBehaviour
         
     }
 
-    void Awake()
+    void OnEnable()
     {
-        // This reads the shared list while it is being built, so times added later still appear.
+        // Rebuilt each time the panel opens, so times added since the last opening appear.
         timesRounds= StateMachine.instance.tempsRound;
         texteTemps.text = "";
         for (int i = 0; i < timesRounds.Count ; i++)

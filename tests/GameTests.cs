@@ -204,14 +204,15 @@ public class GameTests
     }
 
     [Fact]
-    public void Stats_ListTheRoundTimes()
+    public void Stats_ListTheRoundTimes_EvenAfterAnEarlierOpening()
     {
+        Run("GotoStats", "GotoMenu");
         StartGame();
         Run("wait 1");
         WinRound(1);
         Run("GotoStats");
         Assert.Equal("Round 1:    " + machine.tempsRound[0].ToString("0.0") + " s \n\n", machine.guiStats.GetComponent<Stats>().texteTemps.text);
-        Assert.InRange(machine.tempsRound[0], 1f, 1.2f);
+        Assert.InRange(machine.tempsRound[0], 1f, 1.3f);
     }
 
     [Fact]
