@@ -20,7 +20,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object other) => other is Vector3 v && v == this;
         public override int GetHashCode() => (x, y, z).GetHashCode();
-        public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
     }
