@@ -38,11 +38,11 @@ public class Level : MonoBehaviour
         indiceHolesCreated = ListeTrousACreer(StateMachine.instance.difficulty);
         CreateHole(indiceHolesCreated);  // création des trous
 
-        Canvas slider = Instantiate(canvas,transform);
+        Canvas screen = Instantiate(canvas,transform);
         // Set on the prefabs before they are instantiated, because Player.Awake reads screen while
         // instantiating.
-        player1.screen = slider;
-        player2.screen = slider;
+        player1.screen = screen;
+        player2.screen = screen;
 
 
         Instantiate(player1, player1.positionInitial, Quaternion.identity * Quaternion.Euler(new Vector3(90, -90, 0)),transform);
